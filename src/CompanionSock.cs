@@ -164,15 +164,20 @@ namespace Companion
                     }
 
                     // Each chunk is passed on as it arrives. A frame split across reads is joined
-                    // in MessageHandler's working buffer.
+                    // in MessageHandler's working buffer. A read of 0 bytes means the launcher
+                    // closed the connection, which is dropped as on a receive error.
                     if (recv > 0)
                     {
-                        string msg = Encoding.UTF8.GetString(readbuff);
+                        string msg = Encoding.UTF8.GetString(readbuff, 0, recv);
 
                         //process msg
                         {
                             MessageHandler.Instance.handleMessage(msg);
                         }
+                    }
+                    else
+                    {
+                        CloseSocket();
                     }
                 }
             } //while

@@ -21,6 +21,8 @@ namespace Companion
 
         private string defaultPassword = "un10ck";
 
+        private Boolean loaded = false;
+
 
         //Constructor
         public Form1()
@@ -30,20 +32,41 @@ namespace Companion
             initImages();
 
             initIcons();
+
+            // Set before the handle exists: under Mono, changing it in OnLoad recreates the handle
+            // while it is being created and leaves a stray window on screen.
+            ShowInTaskbar = false;
         }
 
         /// <summary>
         /// The form is the password prompt, so it is hidden before the base OnLoad runs to keep it
-        /// off screen at startup. Mode 2 (no connection) stays until the launcher reports status.
+        /// off screen at startup. Mono shows the form again after OnLoad, so it is hidden once more
+        /// when the message loop first goes idle. Mono also calls OnLoad again each time the
+        /// handle is recreated (ShowInTaskbar changes), which must not hide the prompt or reset
+        /// the mode. Mode 2 (no connection) stays until the launcher reports status.
         /// </summary>
         protected override void OnLoad(EventArgs e)
         {
+            if (loaded)
+            {
+                base.OnLoad(e);
+                return;
+            }
+            loaded = true;
+
             Visible = false; // Hide form window.
             ShowInTaskbar = false; // Remove from taskbar.
+            Application.Idle += hideOnFirstIdle;
 
             changeMode(2);
 
             base.OnLoad(e);
+        }
+
+        private void hideOnFirstIdle(object sender, EventArgs e)
+        {
+            Application.Idle -= hideOnFirstIdle;
+            hidePrompt();
         }
 
         /// <summary>
@@ -134,10 +157,13 @@ namespace Companion
             this.Focus();
         }
 
+        /// <summary>
+        /// ShowInTaskbar comes first: Mono shows the form again when it recreates the handle.
+        /// </summary>
         private void hidePrompt()
         {
-            this.Hide();
             ShowInTaskbar = false;
+            this.Hide();
         }
 
         /// <summary>
@@ -153,10 +179,12 @@ namespace Companion
 
         /// <summary>
         /// This is the Exit item. Closing the form ends Application.Run in Main, which then
-        /// releases the socket.
+        /// releases the socket. The tray icon is hidden first, or Mono's finalizer of the shown
+        /// icon fails at shutdown.
         /// </summary>
         private void toolStripMenuItem2_Click(object sender, EventArgs e)
         {
+            notifyIcon1.Visible = false;
             Close();
         }
 
@@ -213,6 +241,10 @@ namespace Companion
             }
             else
             {
+                // Hidden before the request is sent: under Mono, hiding recreates the handle, and
+                // the launcher's reply must not reach the form while that happens.
+                hidePrompt();
+
                 if (ActionLabel.Text == MessageHandler.ACTION_START)
                 {
                     changeMode(0);
@@ -229,7 +261,6 @@ namespace Companion
                 }
 
                 
-                hidePrompt();
             }
 
             PasswordTextBox.Text = "";
@@ -405,14 +436,18 @@ namespace Companion
 
         /// <summary>
         /// Right click already opens the menu. Other buttons open it by calling NotifyIcon's
-        /// non-public ShowContextMenu through reflection, so this relies on that member existing.
+        /// non-public ShowContextMenu through reflection. Where NotifyIcon has no such member
+        /// (Mono), the menu is shown at the mouse position.
         /// </summary>
         private void notifyIcon1_MouseClick(object sender, MouseEventArgs e)
         {
             if (e.Button != MouseButtons.Right)
             {
                 MethodInfo mi = typeof(NotifyIcon).GetMethod("ShowContextMenu", BindingFlags.Instance | BindingFlags.NonPublic);
-                mi.Invoke(this.notifyIcon1, null);
+                if (mi != null)
+                    mi.Invoke(this.notifyIcon1, null);
+                else
+                    contextMenuStrip1.Show(Control.MousePosition);
             }
         }
     }

@@ -162,7 +162,8 @@ namespace Companion
 
         /// <summary>
         /// Acts only on a change. A new connection requests the status of all programs. A lost
-        /// connection clears the program entries from the menu.
+        /// connection clears the program list and its entries in the menu, so that the status after
+        /// a reconnect adds them again.
         /// </summary>
         public void updateConnectionStatus(Boolean connected)
         {
@@ -181,6 +182,7 @@ namespace Companion
                 else
                 {
                     //user just disconnected
+                    progList.Clear();
                     ui.goToDisconnectedMode();
                 }
             }
