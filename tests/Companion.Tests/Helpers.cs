@@ -113,7 +113,8 @@ namespace Companion.Tests
             main.Start();
 
             waitFor(() => (form = Manager.Instance.getUI()) != before && form.IsHandleCreated);
-            waitFor(() => ui(() => !form.Visible));
+            // Shown by Application.Run (so loaded), then hidden again.
+            waitFor(() => ui(() => Application.OpenForms.Cast<Form>().Contains(form) && !form.Visible));
         }
 
         public static void waitFor(Func<bool> condition)
