@@ -75,6 +75,15 @@ namespace Companion.Tests
         }
 
         /// <summary>
+        /// Closes the connection and listens no more, so the companion stays disconnected.
+        /// </summary>
+        public void stop()
+        {
+            companion.Close();
+            listener.Stop();
+        }
+
+        /// <summary>
         /// Starts the program as the README does, "./Companion Companion.exe", in this folder.
         /// </summary>
         public Process startProcess(string args = "")

@@ -78,6 +78,26 @@ namespace Companion.Tests
         }
 
         [Fact]
+        public void ActionWithoutConnectionIsAborted()
+        {
+            using (TestLauncher launcher = new TestLauncher())
+            using (RunningCompanion companion = new RunningCompanion(launcher))
+            {
+                launcher.accept();
+                launcher.send(frame("1SApp|2.0|1"));
+                RunningCompanion.waitFor(() => companion.actions() == "stop restart");
+                companion.click("restartToolStripMenuItem");
+                RunningCompanion.waitFor(() => companion.ui(() => companion.form.Visible));
+
+                launcher.stop();
+                RunningCompanion.waitFor(() => companion.actions() == "");
+                companion.confirm("un10ck");
+                Assert.Equal("Error", companion.closeMessageBox());
+                RunningCompanion.waitFor(() => companion.ui(() => !companion.form.Visible));
+            }
+        }
+
+        [Fact]
         public void LostConnectionClearsMenuAndReconnects()
         {
             using (TestLauncher launcher = new TestLauncher())
