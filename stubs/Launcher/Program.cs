@@ -111,9 +111,6 @@ namespace Launcher
             {
                 foreach (string[] program in programs)
                 {
-                    if (program.Length != 3)
-                        continue;
-
                     if (request[2] == '1' || request[2] == '2')
                         program[2] = "1";  //start, restart: running
                     else if (request[2] == '0')

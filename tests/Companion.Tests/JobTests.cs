@@ -9,6 +9,16 @@ namespace Companion.Tests
 {
     public class JobTests
     {
+        /// <summary>
+        /// Accepts the companion and reports one running program: mode 0.
+        /// </summary>
+        private static void runningApp(TestLauncher launcher, RunningCompanion companion)
+        {
+            launcher.accept();
+            launcher.send(frame("1SApp|2.0|1"));
+            RunningCompanion.waitFor(() => companion.actions() == "stop restart");
+        }
+
         [Fact]
         public void StartReadsPortConnectsAndRequestsStatus()
         {
@@ -54,9 +64,7 @@ namespace Companion.Tests
             using (TestLauncher launcher = new TestLauncher())
             using (RunningCompanion companion = new RunningCompanion(launcher))
             {
-                launcher.accept();
-                launcher.send(frame("1SApp|2.0|1"));
-                RunningCompanion.waitFor(() => companion.actions() == "stop restart");
+                runningApp(launcher, companion);
 
                 companion.click("stopToolStripMenuItem");
                 RunningCompanion.waitFor(() => companion.ui(() => companion.form.Visible));
@@ -83,9 +91,7 @@ namespace Companion.Tests
             using (TestLauncher launcher = new TestLauncher())
             using (RunningCompanion companion = new RunningCompanion(launcher))
             {
-                launcher.accept();
-                launcher.send(frame("1SApp|2.0|1"));
-                RunningCompanion.waitFor(() => companion.actions() == "stop restart");
+                runningApp(launcher, companion);
                 companion.click("restartToolStripMenuItem");
                 RunningCompanion.waitFor(() => companion.ui(() => companion.form.Visible));
 
@@ -103,9 +109,7 @@ namespace Companion.Tests
             using (TestLauncher launcher = new TestLauncher())
             using (RunningCompanion companion = new RunningCompanion(launcher))
             {
-                launcher.accept();
-                launcher.send(frame("1SApp|2.0|1"));
-                RunningCompanion.waitFor(() => companion.programs().Length == 1);
+                runningApp(launcher, companion);
 
                 launcher.closeConnection();
                 RunningCompanion.waitFor(() => companion.programs().Length == 0);
