@@ -81,6 +81,7 @@ namespace Companion
             catch (SocketException se)
             {
                 Console.WriteLine("{0} Error code: {1}.", se.Message, se.ErrorCode);
+                newSocket.Close();
                 socket = null;
             }
         }
@@ -90,13 +91,20 @@ namespace Companion
             try
             {
                 // Because socket is set to null here, a second close does nothing, so Manager
-                // hears of each disconnect once. Errors during shutdown are swallowed.
+                // hears of each disconnect once. Errors during shutdown are swallowed, and the
+                // socket is closed all the same (Shutdown throws on a reset connection).
                 if (socket != null)
                 {
-                    socket.Shutdown(SocketShutdown.Both);
-                    socket.Close();
-                    socket = null;
-                    Manager.Instance.updateConnectionStatus(false);
+                    try
+                    {
+                        socket.Shutdown(SocketShutdown.Both);
+                    }
+                    finally
+                    {
+                        socket.Close();
+                        socket = null;
+                        Manager.Instance.updateConnectionStatus(false);
+                    }
                 }                
             }
             catch

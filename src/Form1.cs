@@ -71,26 +71,27 @@ namespace Companion
 
         /// <summary>
         /// Resource names are the default namespace plus the file name. If a name does not match,
-        /// the stream is null and the Bitmap constructor throws, so the form cannot be built.
+        /// the stream is null and the Bitmap constructor throws, so the form cannot be built. Each
+        /// bitmap is a copy, because a bitmap read from a stream needs that stream while it lives.
         /// </summary>
         private void initImages()
         {
             Stream imageStream;
 
             imageStream = this.GetType().Assembly.GetManifestResourceStream("Companion.online.png");
-            IMAGE_Online = new Bitmap(imageStream);
+            IMAGE_Online = new Bitmap(new Bitmap(imageStream));
             imageStream.Close();
 
             imageStream = this.GetType().Assembly.GetManifestResourceStream("Companion.warning.png");
-            IMAGE_Warning = new Bitmap(imageStream);
+            IMAGE_Warning = new Bitmap(new Bitmap(imageStream));
             imageStream.Close();
 
             imageStream = this.GetType().Assembly.GetManifestResourceStream("Companion.error.png");
-            IMAGE_Error = new Bitmap(imageStream);
+            IMAGE_Error = new Bitmap(new Bitmap(imageStream));
             imageStream.Close();
 
             imageStream = this.GetType().Assembly.GetManifestResourceStream("Companion.greyCircle.png");
-            IMAGE_Offline = new Bitmap(imageStream);
+            IMAGE_Offline = new Bitmap(new Bitmap(imageStream));
             imageStream.Close();
         }
 
