@@ -179,11 +179,10 @@ namespace Companion
         }
 
         /// <summary>
-        /// This is the Exit item. Closing the form ends Application.Run in Main, which then
-        /// releases the socket. The tray icon is hidden first, or Mono's finalizer of the shown
-        /// icon fails at shutdown.
+        /// Closing the form ends Application.Run in Main, which then releases the socket. The tray
+        /// icon is hidden first, or Mono's finalizer of the shown icon fails at shutdown.
         /// </summary>
-        private void toolStripMenuItem2_Click(object sender, EventArgs e)
+        private void exitToolStripMenuItem_Click(object sender, EventArgs e)
         {
             notifyIcon1.Visible = false;
             Close();

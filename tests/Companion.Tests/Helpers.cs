@@ -205,7 +205,7 @@ namespace Companion.Tests
         /// </summary>
         public bool exit()
         {
-            click("toolStripMenuItem2");
+            click("exitToolStripMenuItem");
             return main.Join(10000);
         }
 
