@@ -179,9 +179,7 @@ namespace Companion
                         string msg = Encoding.UTF8.GetString(readbuff, 0, recv);
 
                         //process msg
-                        {
-                            MessageHandler.Instance.handleMessage(msg);
-                        }
+                        MessageHandler.Instance.handleMessage(msg);
                     }
                     else
                     {

@@ -345,13 +345,7 @@ namespace Companion
             // If these threads are different, it returns true.
             if (this.InvokeRequired)
             {
-                updateProgramMenuDelegate d;
-                d = new updateProgramMenuDelegate(updateProgramMenu);
-                object[] args = new object[3];
-                args[0] = programName;
-                args[1] = version;
-                args[2] = status;
-                this.Invoke(d, args);
+                this.Invoke(new updateProgramMenuDelegate(updateProgramMenu), programName, version, status);
             }
             else
             {
@@ -385,11 +379,7 @@ namespace Companion
             // If these threads are different, it returns true.
             if (this.InvokeRequired)
             {
-                updateModeDelegate d;
-                d = new updateModeDelegate(updateMode);
-                object[] args = new object[1];
-                args[0] = mode;
-                this.Invoke(d, args);
+                this.Invoke(new updateModeDelegate(updateMode), mode);
             }
             else
             {
@@ -406,9 +396,7 @@ namespace Companion
             // If these threads are different, it returns true.
             if (this.InvokeRequired)
             {
-                goToDisconnectedModeDelegate d;
-                d = new goToDisconnectedModeDelegate(goToDisconnectedMode);
-                this.Invoke(d);
+                this.Invoke(new goToDisconnectedModeDelegate(goToDisconnectedMode));
             }
             else
             {

@@ -190,14 +190,10 @@ namespace Companion
 
         public Boolean isConnected()
         {
-            Boolean ret;
-
             lock (this)
             {
-                ret = isConnectedToElaunch;
+                return isConnectedToElaunch;
             }
-
-            return ret;
         }
     }
 }

@@ -78,10 +78,8 @@ namespace Companion
         /// </summary>
         public void handleMessage(string msg)
         {
-            int pStxStart;
+            int pStxStart = -1;
             int txtLen = msg.Length;
-
-            pStxStart = -1;
 
             for (int i = 0; i < txtLen; i++)
             {
